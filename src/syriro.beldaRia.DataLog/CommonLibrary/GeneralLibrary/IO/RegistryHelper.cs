@@ -1,0 +1,53 @@
+using Microsoft.Win32;
+using System.Runtime.CompilerServices;
+
+namespace MelmeBex.CommonLibrary.GeneralLibrary.IO
+{
+    public class RegistryHelper
+    {
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public static bool SetValue(RegistryKey key, string subKey, RegistryValueKind kind, string name, string value) {
+            try {
+                RegistryKey registryKey = key.OpenSubKey(subKey, true);
+                if (registryKey == null)
+                {
+                    key.CreateSubKey(subKey);
+                    registryKey = key.OpenSubKey(subKey, true);
+                }
+                registryKey.SetValue(name, value, kind);
+                registryKey.Close();
+                key.Close();
+                return true;
+            }
+            catch
+            {
+                return false;
+            }
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public static object GetValue(RegistryKey key, string subKey, string name) {
+            object result;
+            try {
+                RegistryKey registryKey = key.OpenSubKey(subKey, false);
+                if (registryKey != null)
+                {
+                    result = registryKey.GetValue(name);
+                }
+                else
+                {
+                    result = null;
+                }
+            }
+            catch
+            {
+                result = null;
+            }
+            return result;
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public RegistryHelper() {
+        }
+    }
+}
