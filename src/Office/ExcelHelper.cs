@@ -27,7 +27,7 @@ namespace MelmeBex.CommonLibrary.GeneralLibrary.Office
         /// </summary>
         /// <param name="strFile">Excel文件完整路径名</param>
         /// <returns></returns>
-        private bool OpenConnection(string strFile)
+        public bool OpenConnection(string strFile)
         {
             string[] strConns = new string[]
             {
@@ -179,10 +179,15 @@ namespace MelmeBex.CommonLibrary.GeneralLibrary.Office
                 return blnReturn;
             }
 
+            if (!IsConnection)
+            {
+                OpenConnection(filePath);
+            }
+
             try
             {
                 int intCol = objDs.Tables[0].Columns.Count; //取得数据表总列数        
-                string strSql = "INSERT INTO [{0}]";
+                string strSql = "CREATE TABLE [{0}] (";
                 //组合SQL语句,获取DataSet数据表列名拼成字符串
 
 
@@ -197,6 +202,10 @@ namespace MelmeBex.CommonLibrary.GeneralLibrary.Office
                         if (Same != null && Same.Count() == 0)
                         {
                             continue;
+                        }
+                        if (ExportFieldCaptionList != null)
+                        {
+                            idxInKeys = ExportFieldList.IndexOf(Same[0]);
                         }
                     }
 
@@ -248,7 +257,7 @@ namespace MelmeBex.CommonLibrary.GeneralLibrary.Office
                 {
                     for (int j = 0; j < intRow; j++)
                     {
-                        strSql = " INSERT INTO [{0}$](";
+                        strSql = " INSERT INTO [{0}$] VALUES(";
                         for (int i = 0; i < intCol; i++)
                         {
                            
@@ -275,7 +284,7 @@ namespace MelmeBex.CommonLibrary.GeneralLibrary.Office
 
                                 if (i != intCol - 1)
                                 {
-                                    strSql = strSql + tmptext + "',";
+                                    strSql = strSql + tmptext + ",";
                                 }
                                 else
                                 {
@@ -286,7 +295,7 @@ namespace MelmeBex.CommonLibrary.GeneralLibrary.Office
                             {
                                 if (i != intCol - 1)
                                 {
-                                    strSql = strSql + "'" + objDs.Tables[0].Rows[j].ItemArray[i].ToString().Replace("'", "''") + "','";
+                                    strSql = strSql + "'" + objDs.Tables[0].Rows[j].ItemArray[i].ToString().Replace("'", "''") + "',";
                                 }
                                 else
                                 {

@@ -16,5 +16,14 @@ namespace MelmeBex.CommonLibrary.GeneralLibrary.Tests
 
             Assert.False(CompressHelper.UnRARFile(Path.Combine(dest, "missing.rar"), dest));
         }
+
+        [Fact]
+        public void UnZipFileExtractsIntoTheFolder()
+        {
+            string dest = Path.Combine(TestFiles.NewFolder(), "out");
+            CompressHelper.UnZipFile(TestFiles.Data("sample.zip"), dest);
+            Assert.Equal("hello zip", File.ReadAllText(Path.Combine(dest, "readme.txt")));
+            Assert.Equal("inside zip folder", File.ReadAllText(Path.Combine(dest, "docs", "note.txt")));
+        }
     }
 }

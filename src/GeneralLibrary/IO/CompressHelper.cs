@@ -139,7 +139,7 @@ namespace MelmeBex.CommonLibrary.GeneralLibrary.IO
                 if (isLastIndex >= 0)
                 {
                     string dire = theEntry.Name.Substring(0, theEntry.Name.LastIndexOf("/"));
-                    Directory.CreateDirectory(destFolder + "\\" + dire + "\\");
+                    Directory.CreateDirectory(Path.Combine(destFolder, dire));
                 }
 
                 if (theEntry.IsDirectory)
@@ -151,7 +151,7 @@ namespace MelmeBex.CommonLibrary.GeneralLibrary.IO
                 int size = 2048;
                 byte[] data = new byte[size];
 
-                FileStream streamWriter = File.Create(destFolder + "\\" + theEntry.Name);
+                FileStream streamWriter = File.Create(Path.Combine(destFolder, theEntry.Name));
 
                 while (true)
                 {

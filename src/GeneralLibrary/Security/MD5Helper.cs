@@ -30,7 +30,7 @@ namespace MelmeBex.CommonLibrary.GeneralLibrary.Security
             byte[] s = md5.ComputeHash(Encoding.UTF8.GetBytes(cl));
             for (int i = 0; i < s.Length; i++)
             {
-                cl2 = cl2 + s[i].ToString("X");
+                cl2 = cl2 + s[i].ToString("X2");
             }
             return cl2;
         }

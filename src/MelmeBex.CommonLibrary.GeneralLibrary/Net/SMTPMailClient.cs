@@ -70,7 +70,7 @@ namespace MelmeBex.CommonLibrary.GeneralLibrary.Net
                 Client.Host = SMTPServer;
                 Client.Port = Port;
                 Client.EnableSsl = EnableSsl;
-                Client.UseDefaultCredentials = true;
+                Client.UseDefaultCredentials = false;
                 Client.Credentials = new NetworkCredential(LoginUserName, LoginPassword);
                 Client.SendCompleted += new SendCompletedEventHandler(Client_SendCompleted);
                 Client.DeliveryMethod = SmtpDeliveryMethod.Network;

@@ -90,7 +90,7 @@ namespace MelmeBex.CommonLibrary.GeneralLibrary.Serializer
 
         public override bool CanConvert(Type objectType)
         {
-            return true;
+            return objectType == typeof(bool) || objectType == typeof(bool?);
         }
 
         /// <summary>

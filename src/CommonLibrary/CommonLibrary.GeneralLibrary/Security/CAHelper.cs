@@ -17,8 +17,8 @@ namespace MelmeBex.CommonLibrary.GeneralLibrary.Security
                 for (var i = 0; i < subject.Length; i++)
                 {
                     var tmpTrim = subject[i].Trim();
-                    if (tmpTrim.StartsWith("CN = "))
-                        return tmpTrim.Substring(tmpTrim.IndexOf("CN = ") + 1);
+                    if (tmpTrim.StartsWith("CN="))
+                        return tmpTrim.Substring(tmpTrim.IndexOf("CN=") + 3);
                 }
             }
             return string.Empty;

@@ -8,8 +8,8 @@ namespace MelmeBex.CommonLibrary.GeneralLibrary.Security
 {
     public class DESHelper
     {
-        public string encryptKey { get; set; }
-        public string encryptIV { get; set; }
+        public string encryptKey { get; set; } = "MelmeBex.Key";
+        public string encryptIV { get; set; } = "GenLib#1.IV";
 
         public static string Encrypt(string encryptString)
         {

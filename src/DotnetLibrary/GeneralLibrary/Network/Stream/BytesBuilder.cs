@@ -137,7 +137,8 @@ namespace MelmeBex.CommonLibrary.GeneralLibrary.Net
             if (this._length < len)
                 return;
             byte[] temp = new byte[this._length - len];
-            Array.Copy(this._bs, len - startindex, temp, 0L, this._length - len);
+            Array.Copy(this._bs, 0L, temp, 0L, startindex);
+            Array.Copy(this._bs, startindex + len, temp, startindex, this._length - len - startindex);
             this._bs = new byte[this._bs.Length];
             Array.Copy(temp, 0, this._bs, 0, temp.Length);
             this._length -= len;
