@@ -157,7 +157,7 @@ namespace MelmeBex.CommonLibrary.GeneralLibrary
         [MethodImplAttribute(MethodImplOptions.NoInlining)]
         public static void ShellExecute(byte[] FileData, string FileName, string FileExt, bool IsOriginalFileName)
         {
-            string tempPath = string.Format(@"{0}Temp\", GetApplicationPath()), tempFilePath = string.Empty;
+            string tempPath = System.IO.Path.Combine(System.Windows.Forms.Application.StartupPath, "Temp") + System.IO.Path.DirectorySeparatorChar, tempFilePath = string.Empty;
             //check temp folder
             if (!System.IO.Directory.Exists(tempPath))
             {
