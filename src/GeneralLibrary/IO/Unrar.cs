@@ -73,7 +73,7 @@ namespace MelmeBex.CommonLibrary.GeneralLibrary.IO
         }
 
         /// <summary>
-        /// 跳过当前项
+        /// 跳过当前项（下一次ReadHeader会越过未解压的当前项）
         /// </summary>
         public void Skip()
         {
