@@ -340,6 +340,7 @@ namespace MelmeBex.CommonLibrary.GeneralLibrary
         #region 延迟禁用Ctrl + Alt + Del三键组合键的类模块代码
         public List<System.Windows.Forms.Keys> HookedKeys;
         IntPtr hhook = IntPtr.Zero;
+        WinAPIHelper.keyboardHookProc hookProcDelegate;
         public ApplicationInfo()
         {
             HookedKeys = new System.Collections.Generic.List<System.Windows.Forms.Keys>();
@@ -352,7 +353,8 @@ namespace MelmeBex.CommonLibrary.GeneralLibrary
         public void hook()
         {
             IntPtr hInstance = WinAPIHelper.LoadLibrary("User32");
-            hhook = WinAPIHelper.SetWindowsHookEx(13, new WinAPIHelper.keyboardHookProc(hookProc), hInstance, 0);
+            hookProcDelegate = new WinAPIHelper.keyboardHookProc(hookProc);
+            hhook = WinAPIHelper.SetWindowsHookEx(13, hookProcDelegate, hInstance, 0);
         }
 
         /// <summary>

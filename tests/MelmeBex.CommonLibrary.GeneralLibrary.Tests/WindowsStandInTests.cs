@@ -50,6 +50,11 @@ namespace MelmeBex.CommonLibrary.GeneralLibrary.Tests
             var app = new ApplicationInfo();
             app.HookedKeys.Add(Keys.LWin);
             app.hook();
+            for (int i = 0; i < 3; i++)
+            {
+                GC.Collect();
+                GC.WaitForPendingFinalizers();
+            }
             Assert.Equal(1, PressKey((int)Keys.LWin));
             Assert.Equal(0, PressKey((int)Keys.A));
             app.unhook();
