@@ -118,7 +118,8 @@ namespace MelmeBex.CommonLibrary.GeneralLibrary.Office
             try
             {
                 OleDbCommand oleCmd = new OleDbCommand(sql, oleDbConnection);
-                return oleCmd.ExecuteNonQuery() > 0;
+                oleCmd.ExecuteNonQuery();
+                return true;
             }
             catch (Exception)
             {
