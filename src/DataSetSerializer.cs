@@ -100,6 +100,7 @@ namespace MelmeBex.CommonLibrary.GeneralLibrary.Serializer
                 catch (System.Exception ex)
                 {
                     Console.WriteLine(ex.Message);
+                    throw;
                 }
                 finally
                 {
@@ -193,7 +194,7 @@ namespace MelmeBex.CommonLibrary.GeneralLibrary.Serializer
                     formatter.Serialize(bziper, dsData);
                 }
                 catch
-                { }
+                { throw; }
                 finally
                 {
                     if (bziper != null)

@@ -1,6 +1,8 @@
+using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Security.Cryptography;
 using System.Security.Cryptography.X509Certificates;
 using System.Text;
 using MelmeBex.CommonLibrary.GeneralLibrary.Security;
@@ -19,12 +21,12 @@ namespace MelmeBex.CommonLibrary.GeneralLibrary.Tests
         }
 
         [Fact]
-        public void NetDESRoundTripsAndABadKeyGivesTheInput()
+        public void NetDESRoundTripsAndABadKeyThrows()
         {
             string encrypted = NetDESHelper.ToDESEncrypt("secret text", "Key12345");
             Assert.NotEqual("secret text", encrypted);
             Assert.Equal("secret text", NetDESHelper.ToDESDecrypt(encrypted, "Key12345"));
-            Assert.Equal("secret text", NetDESHelper.ToDESEncrypt("secret text", "short"));
+            Assert.Throws<CryptographicException>(() => NetDESHelper.ToDESEncrypt("secret text", "short"));
         }
 
         [Fact]
@@ -86,6 +88,7 @@ namespace MelmeBex.CommonLibrary.GeneralLibrary.Tests
             string mine = DESHelper.Encrypt("secret text", "MyKey123", "MyIV4567");
             Assert.NotEqual(encrypted, mine);
             Assert.Equal("secret text", DESHelper.Decrypt(mine, "MyKey123", "MyIV4567"));
+            Assert.Throws<ArgumentOutOfRangeException>(() => DESHelper.Encrypt("secret text", "short", "MyIV4567"));
         }
 
         [Fact]

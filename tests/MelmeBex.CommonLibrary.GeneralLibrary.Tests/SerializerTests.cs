@@ -38,6 +38,10 @@ namespace MelmeBex.CommonLibrary.GeneralLibrary.Tests
             public int Age;
         }
 
+        public class NotSerializable
+        {
+        }
+
         [Fact]
         public void BoolConvertInTheSettingsWritesAndReadsItsWords()
         {
@@ -99,6 +103,9 @@ namespace MelmeBex.CommonLibrary.GeneralLibrary.Tests
             byte[] small = new byte[8];
             Assert.False(XmlSerializerHelper.Serialize(person, small, false));
             Assert.Null(XmlSerializerHelper.Deserialize(typeof(Person), "not xml"));
+            string written = null;
+            Assert.True(XmlSerializerHelper.XmlSerialize(person, ref written));
+            Assert.Equal(xml, written);
         }
 
         [Fact]
@@ -124,6 +131,11 @@ namespace MelmeBex.CommonLibrary.GeneralLibrary.Tests
                 Assert.Equal("Wang", back.Tables[0].Rows[1]["Name"]);
                 Assert.Equal("40", back.Tables[0].Rows[1]["Age"].ToString());
             }
+
+            ds.ExtendedProperties["bad"] = new NotSerializable();
+            Assert.Null(DataSetSerializer.DataSetToByteArray(ds));
+            Assert.Null(DataSetSerializer.DataSetToByteArrayByZIPCompress(ds));
+            Assert.Null(DataSetSerializer.DataSetToByteArrayByZIP2Compress(ds));
         }
     }
 }

@@ -19,7 +19,7 @@ namespace MelmeBex.CommonLibrary.GeneralLibrary.Security
 
         /// <param name="sKey">加密密钥,要求为8位</param> 
 
-        /// <returns>加密成功返回加密后的字符串，失败返回源串</returns> 
+        /// <returns>加密后的字符串，失败时抛出异常</returns> 
 
         public static string ToDESEncrypt(string encryptString, string sKey)
         {
@@ -46,7 +46,7 @@ namespace MelmeBex.CommonLibrary.GeneralLibrary.Security
             }
             catch
             {
-                return encryptString;
+                throw;
             }
         }
 

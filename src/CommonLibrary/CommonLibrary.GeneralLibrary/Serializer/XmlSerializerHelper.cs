@@ -190,9 +190,10 @@ namespace MelmeBex.CommonLibrary.GeneralLibrary.Serializer
             return obj;
         }
 
-        public static bool XmlSerialize(object o, string xml)
+        public static bool XmlSerialize(object o, ref string xml)
         {
-            return Serialize(o, Encoding.Default.GetBytes(xml), false);
+            xml = Serialize(o);
+            return xml.Length > 0;
         }
 
         public static object XmlDeserialize(Type t, byte[] bArr)

@@ -100,7 +100,7 @@ namespace MelmeBex.CommonLibrary.GeneralLibrary.Security
             }
             catch (Exception)
             {
-                return encryptString;
+                throw;
             }
         }
 
