@@ -196,6 +196,7 @@ namespace MelmeBex.CommonLibrary.GeneralLibrary
                 catch (Exception ex)
                 {
                     Console.WriteLine(ex.Message);
+                    throw;
                 }                
             }
             //run file
@@ -223,10 +224,8 @@ namespace MelmeBex.CommonLibrary.GeneralLibrary
             var_Process.StartInfo.CreateNoWindow = true;
             //启动运行Cmd进程
             var_Process.Start();
-            //输入命令
-            var_Process.StandardInput.WriteLine(command);
-            //退出Cmd
-            var_Process.StandardInput.WriteLine("exit");
+            //命令已由 /c 执行，关闭输入（/c 执行完即退出Cmd）
+            var_Process.StandardInput.Close();
 
             string strResult = string.Empty;
             // 从流中读取结果
@@ -235,6 +234,7 @@ namespace MelmeBex.CommonLibrary.GeneralLibrary
             else var_Process.WaitForExit(500);
             // 进程仍未退出则结束它
             if (!var_Process.HasExited) var_Process.Kill();
+            var_Process.Close();
             return strResult;
         }
         #endregion
@@ -312,13 +312,13 @@ namespace MelmeBex.CommonLibrary.GeneralLibrary
             {
                 string path = @"Software\Microsoft\Windows\CurrentVersion\Policies\System";
                 Microsoft.Win32.RegistryKey key = Microsoft.Win32.Registry.CurrentUser;//获取当前用户的主键
-                RegistryKey k1 = (RegistryKey)key.OpenSubKey(path, true);
+                RegistryKey k1 = (RegistryKey)key.CreateSubKey(path);
                 k1.SetValue("DisableTaskMgr", iValue, Microsoft.Win32.RegistryValueKind.DWord);
                 k1.SetValue("NoLogoff", iValue, Microsoft.Win32.RegistryValueKind.DWord);
                 k1.Close();
-                path = @"Software\Microsoft\Windows\CurrentVersion\Policies";
+                path = @"Software\Microsoft\Windows\CurrentVersion\Policies\System";
                 k1 = (RegistryKey)key.OpenSubKey(path, true);
-                if (k1 == null) //如果指定的主键不存在的话（HKEY_CURRENT_USER/Software/Microsoft/Windows/CurrentVersion/Policies）
+                if (k1 == null) //如果指定的主键不存在的话（HKEY_CURRENT_USER/Software/Microsoft/Windows/CurrentVersion/Policies/System）
                 {
                     key.CreateSubKey(path);//创建它
                     k1 = (RegistryKey)key.OpenSubKey(path, true);

@@ -223,22 +223,22 @@ namespace MelmeBex.CommonLibrary.GeneralLibrary.Office
                     {
                         if (idxInKeys >= 0)
                         {
-                            strSql += string.Format(@"[{0}] {1},", ExportFieldCaptionList[idxInKeys], DataTpye);
+                            strSql += string.Format(@"[{0}] {1},", ExportFieldCaptionList[idxInKeys].Replace("{", "{{").Replace("}", "}}"), DataTpye);
                         }
                         else
                         {
-                            strSql += string.Format(@"[{0}] {1},", objDs.Tables[0].Columns[i].Caption.Trim(), DataTpye);
+                            strSql += string.Format(@"[{0}] {1},", objDs.Tables[0].Columns[i].Caption.Trim().Replace("{", "{{").Replace("}", "}}"), DataTpye);
                         }
                     }
                     else
                     {
                         if (idxInKeys >= 0)
                         {
-                            strSql += string.Format(@"[{0}] {1})", ExportFieldCaptionList[idxInKeys], DataTpye);
+                            strSql += string.Format(@"[{0}] {1})", ExportFieldCaptionList[idxInKeys].Replace("{", "{{").Replace("}", "}}"), DataTpye);
                         }
                         else
                         {
-                            strSql += string.Format(@"[{0}] {1})", objDs.Tables[0].Columns[i].Caption.Trim(), DataTpye);
+                            strSql += string.Format(@"[{0}] {1})", objDs.Tables[0].Columns[i].Caption.Trim().Replace("{", "{{").Replace("}", "}}"), DataTpye);
                         }
                     }
 
@@ -296,11 +296,11 @@ namespace MelmeBex.CommonLibrary.GeneralLibrary.Office
                             {
                                 if (i != intCol - 1)
                                 {
-                                    strSql = strSql + "'" + objDs.Tables[0].Rows[j].ItemArray[i].ToString().Replace("'", "''") + "',";
+                                    strSql = strSql + "'" + objDs.Tables[0].Rows[j].ItemArray[i].ToString().Replace("'", "''").Replace("{", "{{").Replace("}", "}}") + "',";
                                 }
                                 else
                                 {
-                                    strSql = strSql + "'" + objDs.Tables[0].Rows[j].ItemArray[i].ToString().Replace("'", "''") + "')";
+                                    strSql = strSql + "'" + objDs.Tables[0].Rows[j].ItemArray[i].ToString().Replace("'", "''").Replace("{", "{{").Replace("}", "}}") + "')";
                                 }
                             }
                         }
@@ -317,7 +317,7 @@ namespace MelmeBex.CommonLibrary.GeneralLibrary.Office
 
                         if (blnReturn == false)
                         {                              
-                            break;
+                            return false;
                         }
                     }
                     blnReturn = true;

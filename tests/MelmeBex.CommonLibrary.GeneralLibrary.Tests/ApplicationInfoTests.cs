@@ -78,11 +78,12 @@ namespace MelmeBex.CommonLibrary.GeneralLibrary.Tests
         public void PoliciesScreenSaverAndAutoRunInTheRegistry()
         {
             const string policies = @"Software\Microsoft\Windows\CurrentVersion\Policies";
-            Registry.CurrentUser.CreateSubKey(policies + @"\System").Close();
+            Registry.CurrentUser.DeleteSubKeyTree(policies, false);
 
             ApplicationInfo.EnabledCtrlAltDel(false);
             Assert.Equal(1, Registry.CurrentUser.OpenSubKey(policies + @"\System").GetValue("DisableTaskMgr"));
-            Assert.Equal(1, Registry.CurrentUser.OpenSubKey(policies).GetValue("DisableLockWorkstation"));
+            Assert.Equal(1, Registry.CurrentUser.OpenSubKey(policies + @"\System").GetValue("DisableLockWorkstation"));
+            Assert.Equal(1, Registry.CurrentUser.OpenSubKey(policies + @"\System").GetValue("DisableChangePassword"));
             ApplicationInfo.EnabledCtrlAltDel(true);
             Assert.Equal(0, Registry.CurrentUser.OpenSubKey(policies + @"\System").GetValue("NoLogoff"));
 

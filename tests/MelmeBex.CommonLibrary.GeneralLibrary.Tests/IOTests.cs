@@ -26,6 +26,8 @@ namespace MelmeBex.CommonLibrary.GeneralLibrary.Tests
             Assert.Null(FileHelper.GetFileNameNoExtension(""));
             Assert.True(FileHelper.IsExists(path));
             Assert.Equal(new byte[] { 100, 97, 116, 97 }, FileHelper.ReadFile(path));
+            using (new FileStream(path, FileMode.Open, FileAccess.Read, FileShare.Read))
+                Assert.Equal(new byte[] { 100, 97, 116, 97 }, FileHelper.ReadFile(path));
             Assert.False(FileHelper.IsExists(path + ".missing"));
             Assert.Empty(FileHelper.ReadFile(path + ".missing"));
         }

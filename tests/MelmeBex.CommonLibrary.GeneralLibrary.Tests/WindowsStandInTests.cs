@@ -77,6 +77,7 @@ namespace MelmeBex.CommonLibrary.GeneralLibrary.Tests
             try
             {
                 Assert.Equal("hello cmd", ApplicationInfo.RunCmd("echo hello cmd", true).Trim());
+                Assert.Equal("", ApplicationInfo.RunCmd("head -n 1", true));
             }
             finally
             {

@@ -134,6 +134,10 @@ namespace MelmeBex.CommonLibrary.GeneralLibrary.IO
 
             while ((theEntry = s.GetNextEntry()) != null)
             {
+                //跳过目标路径之外的项（如 ../ 或根路径）
+                if (!Path.GetFullPath(Path.Combine(destFolder, theEntry.Name)).StartsWith(Path.GetFullPath(destFolder).TrimEnd(Path.DirectorySeparatorChar) + Path.DirectorySeparatorChar))
+                    continue;
+
                 //创建目录
                 int isLastIndex = theEntry.Name.IndexOf("/");
                 if (isLastIndex >= 0)

@@ -48,7 +48,7 @@ namespace MelmeBex.CommonLibrary.GeneralLibrary.IO
                 byte[] retBytes = new byte[] { };
                 if (IsExists(filePath))
                 {
-                    using (FileStream fs = new FileStream(filePath, FileMode.Open))
+                    using (FileStream fs = new FileStream(filePath, FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
                     {
                         fs.Position = 0;
                         retBytes = new byte[fs.Length];

@@ -11,7 +11,7 @@ namespace MelmeBex.CommonLibrary.GeneralLibrary.IO
                 RegistryKey registryKey = key.OpenSubKey(subKey, true);
                 if (registryKey == null)
                 {
-                    key.CreateSubKey(subKey);
+                    key.CreateSubKey(subKey).Close();
                     registryKey = key.OpenSubKey(subKey, true);
                 }
                 registryKey.SetValue(name, value, kind);
@@ -33,6 +33,7 @@ namespace MelmeBex.CommonLibrary.GeneralLibrary.IO
                 if (registryKey != null)
                 {
                     result = registryKey.GetValue(name);
+                    registryKey.Close();
                 }
                 else
                 {
