@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using Newtonsoft.Json;
 
 namespace MelmeBex.CommonLibrary.GeneralLibrary.Serializer
@@ -38,14 +39,14 @@ namespace MelmeBex.CommonLibrary.GeneralLibrary.Serializer
                 //开始真正意义上的转换
                 if (reader.TokenType == JsonToken.String || reader.TokenType == JsonToken.Float || reader.TokenType == JsonToken.Integer)
                 {
-                    string val1 = reader.Value.ToString();
+                    string val1 = Convert.ToString(reader.Value, CultureInfo.InvariantCulture);
 
                     if (val1 != null)
                     {
                         //这里开始做判断
                         if (val1.Length <= 0)
                             return (object)0.0;
-                        else return (object)double.Parse(val1);
+                        else return (object)double.Parse(val1, CultureInfo.InvariantCulture);
                     }
                     else
                         return (object)0.0;
@@ -57,7 +58,7 @@ namespace MelmeBex.CommonLibrary.GeneralLibrary.Serializer
                 Console.WriteLine(exc.Message);
                 throw new Exception(string.Format("Unexpected token {0} when parsing enum{1}", reader.Value, objectType));
             }
-            return (object)0;
+            return (object)0.0;
         }
 
         /// <summary>

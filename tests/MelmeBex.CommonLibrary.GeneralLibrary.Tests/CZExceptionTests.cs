@@ -1,4 +1,6 @@
 using System;
+using System.IO;
+using System.Runtime.Serialization.Formatters.Binary;
 using MelmeBex.CommonLibrary.GeneralLibrary;
 using Xunit;
 
@@ -23,6 +25,12 @@ namespace MelmeBex.CommonLibrary.GeneralLibrary.Tests
             Assert.Equal(0, wrapped.Code);
             Assert.Equal(typeof(string), wrapped.ClassType);
             Assert.Equal(inner.ToString(), wrapped.FullMessage);
+
+            var formatter = new BinaryFormatter();
+            var stream = new MemoryStream();
+            formatter.Serialize(stream, ex);
+            stream.Position = 0;
+            Assert.Equal(ex.ToString(), formatter.Deserialize(stream).ToString());
         }
     }
 }

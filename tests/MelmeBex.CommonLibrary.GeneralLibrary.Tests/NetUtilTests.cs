@@ -131,6 +131,7 @@ namespace MelmeBex.CommonLibrary.GeneralLibrary.Tests
                 Assert.Equal(content, File.ReadAllBytes(threaded.Path));
 
                 util.Download(new DownParam { Url = server.Url + "missing", Path = Path.Combine(folder, "missing.bin") });
+                Assert.Null(Record.Exception(() => util.Download(new DownParam { Url = server.Url + "file", Path = Path.Combine(folder, "no-folder", "a.bin") })));
                 Assert.Equal(2, downloaded.Count);
             }
         }

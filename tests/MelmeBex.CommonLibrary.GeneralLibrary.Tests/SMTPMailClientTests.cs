@@ -37,11 +37,13 @@ namespace MelmeBex.CommonLibrary.GeneralLibrary.Tests
                 Assert.Equal(new[] { "to@example.com", "plain@example.com" }, mail.ToAddresses.Select(a => a.Address).ToArray());
 
                 result = null;
-                done.Reset();
+                var bothSent = new CountdownEvent(2);
+                client.AfterSendMail += (sender, message) => bothSent.Signal();
                 client.SendMail("from@example.com", new[] { "to@example.com" }, "Async", "Body", true);
-                Assert.True(done.Wait(10000));
+                client.SendMail("from@example.com", new[] { "to@example.com" }, "Async again", "Body", true);
+                Assert.True(bothSent.Wait(10000));
                 Assert.Equal("CZ", result);
-                Assert.Equal(2, server.ReceivedEmailCount);
+                Assert.Equal(3, server.ReceivedEmailCount);
             }
         }
 

@@ -1,5 +1,6 @@
 using System;
 using System.Data;
+using System.Globalization;
 using MelmeBex.CommonLibrary.GeneralLibrary.Serializer;
 using Newtonsoft.Json;
 using Xunit;
@@ -69,6 +70,8 @@ namespace MelmeBex.CommonLibrary.GeneralLibrary.Tests
             Assert.False(numbers.Default);
             Assert.Null(JsonConvert.DeserializeObject<WordsModel>("{\"Default\":null}").Default);
             Assert.ThrowsAny<Exception>(() => JsonConvert.DeserializeObject<WordsModel>("{\"Active\":\"maybe\"}"));
+            Exception nullBool = Assert.ThrowsAny<Exception>(() => JsonConvert.DeserializeObject<WordsModel>("{\"Active\":null}"));
+            Assert.Contains("cannot convert to type:[System.Boolean]", nullBool.ToString());
         }
 
         [Fact]
@@ -83,6 +86,18 @@ namespace MelmeBex.CommonLibrary.GeneralLibrary.Tests
             Assert.ThrowsAny<Exception>(() => JsonConvert.DeserializeObject<NumberModel>("{\"Value\":null}"));
             Assert.ThrowsAny<Exception>(() => JsonConvert.DeserializeObject<NumberModel>("{\"Value\":\"abc\"}"));
             Assert.Equal("{\"Value\":2.5,\"Maybe\":null}", JsonConvert.SerializeObject(new NumberModel { Value = 2.5 }));
+
+            CultureInfo culture = CultureInfo.CurrentCulture;
+            CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+            try
+            {
+                Assert.Equal(2.5, JsonConvert.DeserializeObject<NumberModel>("{\"Value\":\"2.5\"}").Value);
+                Assert.Equal(1.25, JsonConvert.DeserializeObject<NumberModel>("{\"Value\":1.25}").Value);
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = culture;
+            }
         }
 
         [Fact]

@@ -267,6 +267,7 @@ namespace MelmeBex.CommonLibrary.GeneralLibrary.Net
                     }
                 }
                 formDataStream.Close();
+                requestStream.Close();
             }
 
             //获取响应流
@@ -315,19 +316,19 @@ namespace MelmeBex.CommonLibrary.GeneralLibrary.Net
         {
             DownParam dpam = (DownParam)param;
             long startPos = 0;
-            FileStream fs;
-            //判断要下载的文件是否存在
-            if (File.Exists(dpam.Path))
-            {
-                //删除已经存在的文件 用户选择重新下载时以前下载的内容被完全抹去
-                File.Delete(dpam.Path);
-            }
-            //创建空文件
-            fs = new FileStream(dpam.Path, FileMode.Create);
-            startPos = 0;
+            FileStream fs = null;
             bool result = false;
             try
             {
+                //判断要下载的文件是否存在
+                if (File.Exists(dpam.Path))
+                {
+                    //删除已经存在的文件 用户选择重新下载时以前下载的内容被完全抹去
+                    File.Delete(dpam.Path);
+                }
+                //创建空文件
+                fs = new FileStream(dpam.Path, FileMode.Create);
+                startPos = 0;
                 //打开网络连接
                 HttpWebRequest request = (HttpWebRequest)WebRequest.Create(dpam.Url);
                 if (startPos > 0)
@@ -373,7 +374,8 @@ namespace MelmeBex.CommonLibrary.GeneralLibrary.Net
             {
                 Console.WriteLine(es.Message);
                 //关闭本地文件的读写
-                fs.Close();
+                if (fs != null)
+                    fs.Close();
                 result = false;
             }
             if (result)

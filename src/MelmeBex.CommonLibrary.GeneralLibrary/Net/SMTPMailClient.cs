@@ -104,6 +104,8 @@ namespace MelmeBex.CommonLibrary.GeneralLibrary.Net
         /// <param name="IsAsync">是否异步发送</param>
         public void SendMail(string FromAddress, string[] ToAddressList, string Subject, string Body, bool IsAsync)
         {
+            //每次发送使用按当前设置新建的SmtpClient，异步发送之间互不等待
+            Client = null;
             CreateSmtpClient();
             MailMessage MyMail = new MailMessage();
 

@@ -104,7 +104,7 @@ namespace MelmeBex.CommonLibrary.GeneralLibrary.Serializer
             {
                 throw new ArgumentNullException("t");
             }
-            return t.BaseType.FullName == "System.ValueType";
+            return t.IsGenericType && t.GetGenericTypeDefinition() == typeof(Nullable<>);
         }
 
         public override void WriteJson(JsonWriter writer, object value, JsonSerializer serializer)

@@ -142,11 +142,26 @@ namespace MelmeBex.CommonLibrary.GeneralLibrary
         public CZException(SerializationInfo info, StreamingContext context)
             : base(info, context)
         {
-            //自动设置调用的属性或者是方法名称
-            MethodName = GetPropertyAndMethodName();
+            //还原序列化时保存的代码、完整消息、类与方法名称
+            Code = info.GetInt32("Code");
+            FullMessage = info.GetString("FullMessage");
+            ClassType = (Type)info.GetValue("ClassType", typeof(Type));
+            MethodName = info.GetString("MethodName");
         }
 
         #endregion "构造器"
+
+        /// <summary>
+        /// 序列化时保存代码、完整消息、类与方法名称
+        /// </summary>
+        public override void GetObjectData(SerializationInfo info, StreamingContext context)
+        {
+            base.GetObjectData(info, context);
+            info.AddValue("Code", Code);
+            info.AddValue("FullMessage", FullMessage);
+            info.AddValue("ClassType", ClassType);
+            info.AddValue("MethodName", MethodName);
+        }
 
         /// <summary>
         /// 得到详细的字符串信息

@@ -70,7 +70,10 @@ namespace MelmeBex.CommonLibrary.GeneralLibrary
             try
             {
                 ms.Write(byteArray, 0, byteArray.Length);
-                return Image.FromStream(ms);
+                Image image = Image.FromStream(ms);
+                //GDI+在Image的生存期内读取该流，成功时不关闭它
+                ms = null;
+                return image;
             }
             catch (System.Exception ex)
             {
@@ -102,6 +105,7 @@ namespace MelmeBex.CommonLibrary.GeneralLibrary
             {
                 Bitmap bitmap = new Bitmap(img);
                 bitmap.Save(ms, ImageFormat);
+                bitmap.Dispose();
                 byte[] byteArray = new byte[ms.Length];
                 ms.Position = 0;
                 ms.Read(byteArray, 0, byteArray.Length);
@@ -141,6 +145,7 @@ namespace MelmeBex.CommonLibrary.GeneralLibrary
                 Graphics g = Graphics.FromImage(img);
 
                 g.CopyFromScreen(form.RectangleToScreen(form.ClientRectangle).Left - offsetX, form.RectangleToScreen(form.ClientRectangle).Top - offsetY, 0, 0, form.Size);
+                g.Dispose();
 
                 return img;
             }
@@ -169,6 +174,7 @@ namespace MelmeBex.CommonLibrary.GeneralLibrary
             g.SmoothingMode = SmoothingMode.HighQuality;
             g.Clear(Color.Transparent);
             g.DrawImage(img, new Rectangle(0, 0, img_before.Width, img_before.Height), new Rectangle(0, 0, img.Width, img.Height), GraphicsUnit.Pixel);
+            g.Dispose();
             return img_before;
         }
 
@@ -205,6 +211,7 @@ namespace MelmeBex.CommonLibrary.GeneralLibrary
             g2.InterpolationMode = InterpolationMode.HighQualityBicubic;
             g2.DrawImage(bmp_, new Rectangle(0, 0, (int)width, (int)height), new Rectangle(0, 0, bmp_.Width, bmp_.Height), GraphicsUnit.Pixel);
             g2.Dispose();
+            bmp_.Dispose();
             return bmp;
         }
 
