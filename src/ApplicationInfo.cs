@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
-using System.Runtime.CompilerServices;
 using Microsoft.Win32;
 
 namespace MelmeBex.CommonLibrary.GeneralLibrary
@@ -13,7 +12,6 @@ namespace MelmeBex.CommonLibrary.GeneralLibrary
         /// 获取应用程序所在的目录（不包括应用程序名）
         /// </summary>
         /// <returns>返回应用程序所在的目录</returns>
-        [MethodImplAttribute(MethodImplOptions.NoInlining)]
         public static string GetApplicationPath()
         {
             string strPath = System.Windows.Forms.Application.StartupPath;
@@ -31,7 +29,6 @@ namespace MelmeBex.CommonLibrary.GeneralLibrary
         /// </summary>
         /// <param name="formName">窗体名称</param>
         /// <returns>如果已打开，返回True，否则返回False</returns>
-        [MethodImplAttribute(MethodImplOptions.NoInlining)]
         public static bool CheckFormIsOpened(string formName)
         {
             foreach (System.Windows.Forms.Form f in System.Windows.Forms.Application.OpenForms)
@@ -50,7 +47,6 @@ namespace MelmeBex.CommonLibrary.GeneralLibrary
         /// 结束进程
         /// </summary>
         /// <param name="ProcessName">要结束的进程名</param>
-        [MethodImplAttribute(MethodImplOptions.NoInlining)]
         public static void KillProcess(string ProcessName)
         {
             Process[] processes = Process.GetProcesses();
@@ -79,7 +75,6 @@ namespace MelmeBex.CommonLibrary.GeneralLibrary
         /// </summary>
         /// <param name="ProcessName">要检查的进程名</param>
         /// <returns>如果存在，返回True，否则返回False</returns>
-        [MethodImplAttribute(MethodImplOptions.NoInlining)]
         public static bool CheckProcessIsRunning(string ProcessName)
         {
             Process[] processes = Process.GetProcesses();
@@ -108,7 +103,6 @@ namespace MelmeBex.CommonLibrary.GeneralLibrary
         /// </summary>
         /// <param name="filePath">要执行的文件路径</param>
         /// <param name="arguments">参数</param>
-        [MethodImplAttribute(MethodImplOptions.NoInlining)]
         public static void ShellExecute(string filePath, string arguments)
         {
             ShellExecute(filePath, arguments, false, true);
@@ -121,7 +115,6 @@ namespace MelmeBex.CommonLibrary.GeneralLibrary
         /// <param name="arguments">参数</param>
         /// <param name="CreateNoWindow">是否不创建窗口</param>
         /// <param name="UseShellExecute">是否启用Shell模式进行</param>
-        [MethodImplAttribute(MethodImplOptions.NoInlining)]
         public static void ShellExecute(string filePath, string arguments, bool CreateNoWindow, bool UseShellExecute)
         {
             //创建进程
@@ -141,7 +134,6 @@ namespace MelmeBex.CommonLibrary.GeneralLibrary
         /// <param name="FileData">字节流数据</param>
         /// <param name="FileName">文件名</param>
         /// <param name="FileExt">文件扩展名</param>
-        [MethodImplAttribute(MethodImplOptions.NoInlining)]
         public static void ShellExecute(byte[] FileData, string FileName, string FileExt)
         {
             ShellExecute(FileData, FileName, FileExt, false);
@@ -154,7 +146,6 @@ namespace MelmeBex.CommonLibrary.GeneralLibrary
         /// <param name="FileName">文件名</param>
         /// <param name="FileExt">文件扩展名</param>
         /// <param name="IsOriginalFileName">是否为原始文件名</param>
-        [MethodImplAttribute(MethodImplOptions.NoInlining)]
         public static void ShellExecute(byte[] FileData, string FileName, string FileExt, bool IsOriginalFileName)
         {
             string tempPath = System.IO.Path.Combine(System.Windows.Forms.Application.StartupPath, "Temp") + System.IO.Path.DirectorySeparatorChar, tempFilePath = string.Empty;
@@ -211,7 +202,6 @@ namespace MelmeBex.CommonLibrary.GeneralLibrary
         /// <param name="command">命令内容</param>
         /// <param name="IsNeedResult">是否需要执行结果</param>
         /// <returns>返回Cmd执行命令的返回结果，如果IsNeedResult为False，则直接返回string.Empty</returns>
-        [MethodImplAttribute(MethodImplOptions.NoInlining)]
         public static string RunCmd(string command, bool IsNeedResult)
         {
             Process var_Process = new Process();
@@ -245,7 +235,6 @@ namespace MelmeBex.CommonLibrary.GeneralLibrary
         /// </summary>
         /// <param name="Part">任务栏的部位标识</param>
         /// <param name="Action">动作，即显示或隐藏</param>
-        [MethodImplAttribute(MethodImplOptions.NoInlining)]
         public static void ShowHideTaskbar(WinAPIHelper.emPart Part, WinAPIHelper.emAction Action)
         {
             IntPtr taskBarHandle = WinAPIHelper.FindWindow("Shell_Traywnd", null);
@@ -296,7 +285,6 @@ namespace MelmeBex.CommonLibrary.GeneralLibrary
         /// 启用或禁用Ctrl + Alt + Del三键组合键
         /// </summary>
         /// <param name="bEnabled">True为启用，否则禁用</param>
-        [MethodImplAttribute(MethodImplOptions.NoInlining)]
         public static void EnabledCtrlAltDel(bool bEnabled)
         {
             int iValue;
@@ -349,7 +337,6 @@ namespace MelmeBex.CommonLibrary.GeneralLibrary
         /// <summary>
         /// 安装键盘钩子，拦截HookedKeys中的按键
         /// </summary>
-        [MethodImplAttribute(MethodImplOptions.NoInlining)]
         public void hook()
         {
             IntPtr hInstance = WinAPIHelper.LoadLibrary("User32");
@@ -360,13 +347,11 @@ namespace MelmeBex.CommonLibrary.GeneralLibrary
         /// <summary>
         /// 引发解除Ctrl + Alt + Del三键组合键调用的函数
         /// </summary>
-        [MethodImplAttribute(MethodImplOptions.NoInlining)]
         public void unhook()
         {
             WinAPIHelper.UnhookWindowsHookEx(hhook);
         }
 
-        [MethodImplAttribute(MethodImplOptions.NoInlining)]
         public int hookProc(int code, int wParam, ref WinAPIHelper.keyboardHookStruct lParam)
         {
             if (code < 0)
@@ -388,7 +373,6 @@ namespace MelmeBex.CommonLibrary.GeneralLibrary
         /// 启用或关闭屏幕保护程序
         /// </summary>
         /// <param name="bEnabled">True为启用，否则禁用</param>
-        [MethodImplAttribute(MethodImplOptions.NoInlining)]
         public static void EnabledScreenSaved(bool bEnabled)
         {
             string strValue;
@@ -423,7 +407,6 @@ namespace MelmeBex.CommonLibrary.GeneralLibrary
         /// <summary>
         /// 禁用屏幕保护程序
         /// </summary>
-        [MethodImplAttribute(MethodImplOptions.NoInlining)]
         public static void DisableScreenSave()
         {
             try
@@ -453,7 +436,6 @@ namespace MelmeBex.CommonLibrary.GeneralLibrary
         /// 启用或禁用开机启动
         /// </summary>
         /// <param name="path">系统启动时要运行的程序的路径（包括要传递的参数）</param>
-        [MethodImplAttribute(MethodImplOptions.NoInlining)]
         public static void EnabledAutoRun(string path)
         {
             Microsoft.Win32.RegistryKey key = Microsoft.Win32.Registry.LocalMachine;
@@ -471,7 +453,6 @@ namespace MelmeBex.CommonLibrary.GeneralLibrary
         /// <summary>
         /// 禁用开机自动启动
         /// </summary>
-        [MethodImplAttribute(MethodImplOptions.NoInlining)]
         public static void DisableAutoRun()
         {
             Microsoft.Win32.RegistryKey key = Microsoft.Win32.Registry.LocalMachine;

@@ -13,7 +13,6 @@ namespace MelmeBex.CommonLibrary.GeneralLibrary
         /// <summary>
         /// 修改操作系统当前时间
         /// </summary>
-        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public static void SetSystemTime(DateTime newTime)
         {
             WinAPIHelper.SYSTEMTIME sysTime = new WinAPIHelper.SYSTEMTIME();
@@ -32,7 +31,6 @@ namespace MelmeBex.CommonLibrary.GeneralLibrary
         /// 获取系统时间
         /// </summary>
         /// <returns>DateTime</returns>
-        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public static DateTime GetSystemTime()
         {
             try

@@ -18,7 +18,6 @@ namespace MelmeBex.CommonLibrary.GeneralLibrary
         /// <param name="fieldValue">image类型字段值</param>
         /// <param name="ErrorMsg">获取Image发生错误的信息</param>
         /// <returns></returns>
-        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public static Image GetImageFromDBField(object fieldValue, ref string ErrorMsg)
         {
             if (fieldValue == null)
@@ -52,7 +51,6 @@ namespace MelmeBex.CommonLibrary.GeneralLibrary
         /// <param name="byteArray">image类型字段值</param>
         /// <param name="ErrorMsg">获取Image发生错误的信息</param>
         /// <returns></returns>
-        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public static Image GetImageFromByteArray(byte[] byteArray, ref string ErrorMsg)
         {
             MemoryStream ms;
@@ -97,7 +95,6 @@ namespace MelmeBex.CommonLibrary.GeneralLibrary
         /// <param name="ImageFormat">imageformat</param>
         /// <param name="ErrorMsg">错误信息</param>
         /// <returns></returns>
-        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public static byte[] Image2ByteArray(Image img, ImageFormat ImageFormat, ref string ErrorMsg)
         {
             MemoryStream ms = new MemoryStream();
@@ -135,7 +132,6 @@ namespace MelmeBex.CommonLibrary.GeneralLibrary
         /// <param name="offsetY"></param>
         /// <param name="ErrorMsg">错误信息</param>
         /// <returns></returns>
-        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public static Image FormToImage(Form form, int offsetX, int offsetY, ref string ErrorMsg)
         {
             try
@@ -164,7 +160,6 @@ namespace MelmeBex.CommonLibrary.GeneralLibrary
         /// <param name="img">imgage对象</param>
         /// <param name="x">缩放比例</param>
         /// <returns></returns>
-        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public static Image ChangeImageSize(Image img, float x)
         {
             Image img_before = new Bitmap((int)(x * img.Width), (int)(x * img.Height));
@@ -184,7 +179,6 @@ namespace MelmeBex.CommonLibrary.GeneralLibrary
         /// <param name="img">原始图像</param>
         /// <param name="maxWidth">最大宽度</param>
         /// <returns></returns>
-        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public static Image ResizeImage(Image img, double maxWidth)
         {
             double width;

@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 using System.Data;
-using YOyxyRe8AYAgu98l0N;
 namespace MelmeBex.CommonLibrary.GeneralLibrary
 {
     public class LanguageHelper
@@ -10,7 +9,6 @@ namespace MelmeBex.CommonLibrary.GeneralLibrary
         public static string Lan_Kind;
         public  static System.Collections.Hashtable Supported_Language;
         
-        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public static string GetString(string Lan_Key, string Lan_Name)
         {
             DataRow[] drs;
@@ -19,12 +17,12 @@ namespace MelmeBex.CommonLibrary.GeneralLibrary
                 LanguageData.CaseSensitive = false;
                 if (Lan_Key != null)
                 {
-                    drs = LanguageData.Select(string.Format((string)YiRRrXcCYhNQmHqRVg.SQ0lvvaKsM(1336), Lan_Key.ToLower().Replace("'", "''")));
+                    drs = LanguageData.Select(string.Format(LanguageHelperStrings.Get(1336), Lan_Key.ToLower().Replace("'", "''")));
                     if (drs.Length > 0)
                     {
                         try
                         {
-                            return drs[0][Lan_Name.Replace((string)YiRRrXcCYhNQmHqRVg.SQ0lvvaKsM(1366), (string)YiRRrXcCYhNQmHqRVg.SQ0lvvaKsM(1372))].ToString();
+                            return drs[0][Lan_Name.Replace(LanguageHelperStrings.Get(1366), LanguageHelperStrings.Get(1372))].ToString();
                         }
                         catch
                         {
@@ -52,7 +50,7 @@ namespace MelmeBex.CommonLibrary.GeneralLibrary
         static LanguageHelper()
         {
             LanguageData = null;
-            Lan_Kind = (string)YiRRrXcCYhNQmHqRVg.SQ0lvvaKsM(1378);
+            Lan_Kind = LanguageHelperStrings.Get(1378);
             Supported_Language = System.Collections.Hashtable.Synchronized(new System.Collections.Hashtable());
         }
     }

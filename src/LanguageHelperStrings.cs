@@ -1,11 +1,11 @@
 using System.Collections.Generic;
 
-namespace YOyxyRe8AYAgu98l0N
+namespace MelmeBex.CommonLibrary.GeneralLibrary
 {
     /// <summary>
     /// LanguageHelper的字符串表：键为表中的偏移量（每项为4字节长度加UTF-16字符）
     /// </summary>
-    internal static class YiRRrXcCYhNQmHqRVg
+    internal static class LanguageHelperStrings
     {
         private static readonly Dictionary<int, string> Strings = new Dictionary<int, string>
         {
@@ -15,7 +15,7 @@ namespace YOyxyRe8AYAgu98l0N
             { 1378, "zh-CN" }
         };
 
-        internal static object SQ0lvvaKsM(int id)
+        internal static string Get(int id)
         {
             return Strings[id];
         }

@@ -1,11 +1,9 @@
 using Microsoft.Win32;
-using System.Runtime.CompilerServices;
 
 namespace MelmeBex.CommonLibrary.GeneralLibrary.IO
 {
     public class RegistryHelper
     {
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public static bool SetValue(RegistryKey key, string subKey, RegistryValueKind kind, string name, string value) {
             try {
                 RegistryKey registryKey = key.OpenSubKey(subKey, true);
@@ -25,7 +23,6 @@ namespace MelmeBex.CommonLibrary.GeneralLibrary.IO
             }
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public static object GetValue(RegistryKey key, string subKey, string name) {
             object result;
             try {
@@ -47,7 +44,6 @@ namespace MelmeBex.CommonLibrary.GeneralLibrary.IO
             return result;
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public RegistryHelper() {
         }
     }

@@ -1,5 +1,3 @@
-using System.Runtime.CompilerServices;
-
 namespace MelmeBex.CommonLibrary.GeneralLibrary.Net
 {
     public class SingleToken

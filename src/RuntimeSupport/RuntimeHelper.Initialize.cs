@@ -2,7 +2,7 @@ namespace RuntimeSupport
 {
     internal partial class RuntimeHelper
     {
-        private static void Gu0pFg30bDZheQ2A480(object helper)
+        private static void Initialize(object helper)
         {
             initialized = true;
         }

@@ -1,13 +1,10 @@
-using System.Runtime.CompilerServices;
-
 namespace RuntimeSupport
 {
     internal partial class RuntimeHelper
     {
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public RuntimeHelper()
         {
-            Gu0pFg30bDZheQ2A480(this);
+            Initialize(this);
         }
 
         private static bool initialized;

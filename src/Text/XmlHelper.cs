@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Xml;
 using System.Xml.Serialization;
 using System.IO;
-using System.Runtime.CompilerServices;
 namespace MelmeBex.CommonLibrary.GeneralLibrary.Text
 {
     /// <summary>
@@ -18,7 +17,6 @@ namespace MelmeBex.CommonLibrary.GeneralLibrary.Text
         /// <typeparam name="T">数据类型</typeparam>
         /// <param name="t">串行化对象类型</param>
         /// <returns>返回串行化的字符串</returns>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public static string Serialize<T>(T t)
         {
             try
@@ -43,7 +41,6 @@ namespace MelmeBex.CommonLibrary.GeneralLibrary.Text
         /// <typeparam name="T">数据类型</typeparam>
         /// <param name="t">串行化对象类型</param>
         /// <returns>返回串行化的字节数组</returns>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public static byte[] SerializeData<T>(T t)
         {
             try
@@ -71,7 +68,6 @@ namespace MelmeBex.CommonLibrary.GeneralLibrary.Text
         /// <param name="type">类型</param>
         /// <param name="s">Xml文件数据</param>
         /// <returns>反序列化得到的对象</returns>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public static object DeSerialize(Type type, string s)
         {
             try
@@ -96,7 +92,6 @@ namespace MelmeBex.CommonLibrary.GeneralLibrary.Text
         /// </summary>
         /// <param name="type">类型</param>
         /// <param name="bArr">XML文件数据的字节数组</param>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public static object DeSerialize(Type type, byte[] bArr)
         {
             try
@@ -123,7 +118,6 @@ namespace MelmeBex.CommonLibrary.GeneralLibrary.Text
         /// <param name="node">节点，若要读节点中间的参数，格式如下：Node/SubNode</param>
         /// <param name="attribute">属性，若要读取文本值，则赋值为空</param>
         /// <returns>返回属性的值</returns>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public static string ReadValue(string path, string node, string attribute)
         {
             string result = string.Empty;
@@ -159,7 +153,6 @@ namespace MelmeBex.CommonLibrary.GeneralLibrary.Text
         /// <param name="node">节点</param>
         /// <param name="attribute">属性，若要读取文本值，则赋值为空</param>
         /// <returns>返回属性值List<string></returns>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public static List<string> ReadValues(string path, string node, string attribute)
         {
             List<string> result = new List<string>();
@@ -197,7 +190,6 @@ namespace MelmeBex.CommonLibrary.GeneralLibrary.Text
         /// <param name="node">节点</param>
         /// <param name="attribute">属性</param>
         /// <returns>返回属性值HashTable</returns>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public static Hashtable ReadValuesToHashtable(string path, string node, string attribute)
         {
             Hashtable result = Hashtable.Synchronized(new Hashtable());
@@ -234,7 +226,6 @@ namespace MelmeBex.CommonLibrary.GeneralLibrary.Text
         }
 
         /// <param name="stream">XML文件流</param>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public static Hashtable ReadValuesToHashtable(Stream stream, string node, string attribute)
         {
             Hashtable result = Hashtable.Synchronized(new Hashtable());
@@ -280,7 +271,6 @@ namespace MelmeBex.CommonLibrary.GeneralLibrary.Text
         /// <param name="element">当前要创立的元素名称</param>
         /// <param name="attribute">当前元素的属性名称</param>
         /// <param name="value">要设定的属性的值</param>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public static void Insert(string path, string node, string element, string attribute, string value)
         {
             XmlNode Node = null;
@@ -330,7 +320,6 @@ namespace MelmeBex.CommonLibrary.GeneralLibrary.Text
         /// <param name="node">节点，若要选择节点中的属性，格式如下：Node/SubNode@Attribute</param>
         /// <param name="attribute">属性，若要修改文本值，赋值为""</param>
         /// <param name="value">修改要更改属性的值</param>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public static void Update(string path, string node, string attribute, string value)
         {
             try
@@ -362,7 +351,6 @@ namespace MelmeBex.CommonLibrary.GeneralLibrary.Text
         /// <param name="path">xml路径</param>
         /// <param name="node">节点</param>
         /// <param name="attribute">属性，若要删除节点，则赋值为空</param>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public static void Delete(string path, string node, string attribute)
         {
             try
