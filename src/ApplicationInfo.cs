@@ -300,16 +300,16 @@ namespace MelmeBex.CommonLibrary.GeneralLibrary
             {
                 string path = @"Software\Microsoft\Windows\CurrentVersion\Policies\System";
                 Microsoft.Win32.RegistryKey key = Microsoft.Win32.Registry.CurrentUser;//获取当前用户的主键
-                RegistryKey k1 = (RegistryKey)key.CreateSubKey(path);
+                RegistryKey k1 = key.CreateSubKey(path);
                 k1.SetValue("DisableTaskMgr", iValue, Microsoft.Win32.RegistryValueKind.DWord);
                 k1.SetValue("NoLogoff", iValue, Microsoft.Win32.RegistryValueKind.DWord);
                 k1.Close();
                 path = @"Software\Microsoft\Windows\CurrentVersion\Policies\System";
-                k1 = (RegistryKey)key.OpenSubKey(path, true);
+                k1 = key.OpenSubKey(path, true);
                 if (k1 == null) //如果指定的主键不存在的话（HKEY_CURRENT_USER/Software/Microsoft/Windows/CurrentVersion/Policies/System）
                 {
                     key.CreateSubKey(path);//创建它
-                    k1 = (RegistryKey)key.OpenSubKey(path, true);
+                    k1 = key.OpenSubKey(path, true);
                 }
                 k1.SetValue("DisableChangePassword", iValue, Microsoft.Win32.RegistryValueKind.DWord);
                 k1.SetValue("DisableLockWorkstation", iValue, Microsoft.Win32.RegistryValueKind.DWord);
@@ -388,10 +388,10 @@ namespace MelmeBex.CommonLibrary.GeneralLibrary
             {
                 Microsoft.Win32.RegistryKey key = Microsoft.Win32.Registry.CurrentUser;
                 RegistryKey k1;
-                k1 = (RegistryKey)key.OpenSubKey(@"Control Panel\\Desktop", true);
+                k1 = key.OpenSubKey(@"Control Panel\\Desktop", true);
                 if (k1 == null)
                 {
-                    k1 = (RegistryKey)key.CreateSubKey(@"Control Panel\\Desktop"); //如果不存在就创建 
+                    k1 = key.CreateSubKey(@"Control Panel\\Desktop"); //如果不存在就创建 
                 }
                 k1.SetValue("ScreenSaveActive", strValue, Microsoft.Win32.RegistryValueKind.String);
                 k1.Close();
@@ -414,10 +414,10 @@ namespace MelmeBex.CommonLibrary.GeneralLibrary
                 string strValue = "0";
                 Microsoft.Win32.RegistryKey key = Microsoft.Win32.Registry.CurrentUser;
                 RegistryKey k1;
-                k1 = (RegistryKey)key.OpenSubKey(@"Control Panel\\Desktop", true);
+                k1 = key.OpenSubKey(@"Control Panel\\Desktop", true);
                 if (k1 == null)
                 {
-                    k1 = (RegistryKey)key.CreateSubKey(@"Control Panel\\Desktop"); //如果不存在就创建 
+                    k1 = key.CreateSubKey(@"Control Panel\\Desktop"); //如果不存在就创建 
                 }
                 k1.SetValue("ScreenSaveActive", strValue, Microsoft.Win32.RegistryValueKind.String);
                 k1.Close();
@@ -440,10 +440,10 @@ namespace MelmeBex.CommonLibrary.GeneralLibrary
         {
             Microsoft.Win32.RegistryKey key = Microsoft.Win32.Registry.LocalMachine;
             RegistryKey k1;
-            k1 = (Microsoft.Win32.RegistryKey)key.OpenSubKey(@"Software\Microsoft\Windows\CurrentVersion\Run", true);
+            k1 = key.OpenSubKey(@"Software\Microsoft\Windows\CurrentVersion\Run", true);
             if (k1 == null)
             {
-                k1 = (Microsoft.Win32.RegistryKey)key.CreateSubKey(@"Software\Microsoft\Windows\CurrentVersion\Run");
+                k1 = key.CreateSubKey(@"Software\Microsoft\Windows\CurrentVersion\Run");
             }
             k1.SetValue("AutoStartPRG", path, Microsoft.Win32.RegistryValueKind.String);
             k1.Close();
@@ -457,10 +457,10 @@ namespace MelmeBex.CommonLibrary.GeneralLibrary
         {
             Microsoft.Win32.RegistryKey key = Microsoft.Win32.Registry.LocalMachine;
             RegistryKey k1;
-            k1 = (RegistryKey)key.OpenSubKey(@"Software\Microsoft\Windows\CurrentVersion\Run", true);
+            k1 = key.OpenSubKey(@"Software\Microsoft\Windows\CurrentVersion\Run", true);
             if (k1 == null)
             {
-                k1 = (RegistryKey)key.CreateSubKey(@"Software\Microsoft\Windows\CurrentVersion\Run");
+                k1 = key.CreateSubKey(@"Software\Microsoft\Windows\CurrentVersion\Run");
             }
             k1.SetValue("AutoStartPRG", "", Microsoft.Win32.RegistryValueKind.String);
             k1.Close();

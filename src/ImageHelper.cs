@@ -28,7 +28,7 @@ namespace MelmeBex.CommonLibrary.GeneralLibrary
             {
                 if (fieldValue.ToString().Length > 0)
                 {
-                    return GetImageFromByteArray((byte[])Convert.FromBase64String(fieldValue.ToString()), ref ErrorMsg);
+                    return GetImageFromByteArray(Convert.FromBase64String(fieldValue.ToString()), ref ErrorMsg);
                 }
                 else
                 {
@@ -162,15 +162,15 @@ namespace MelmeBex.CommonLibrary.GeneralLibrary
         /// <returns></returns>
         public static Image ChangeImageSize(Image img, float x)
         {
-            Image img_before = new Bitmap((int)(x * img.Width), (int)(x * img.Height));
-            Graphics g = Graphics.FromImage(img_before);
+            Image img_after = new Bitmap((int)(x * img.Width), (int)(x * img.Height));
+            Graphics g = Graphics.FromImage(img_after);
             g.CompositingQuality = CompositingQuality.HighQuality;
             g.InterpolationMode = InterpolationMode.High;
             g.SmoothingMode = SmoothingMode.HighQuality;
             g.Clear(Color.Transparent);
-            g.DrawImage(img, new Rectangle(0, 0, img_before.Width, img_before.Height), new Rectangle(0, 0, img.Width, img.Height), GraphicsUnit.Pixel);
+            g.DrawImage(img, new Rectangle(0, 0, img_after.Width, img_after.Height), new Rectangle(0, 0, img.Width, img.Height), GraphicsUnit.Pixel);
             g.Dispose();
-            return img_before;
+            return img_after;
         }
 
         /// <summary>

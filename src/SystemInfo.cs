@@ -30,9 +30,9 @@ namespace MelmeBex.CommonLibrary.GeneralLibrary
             try
             {
                 string HDid = "";
-                ManagementClass MyCpu = new ManagementClass("Win32_DiskDrive");
+                ManagementClass MyDisk = new ManagementClass("Win32_DiskDrive");
                 System.Collections.Generic.List<string> ide = new System.Collections.Generic.List<string>();
-                foreach (ManagementObject mo in MyCpu.GetInstances())
+                foreach (ManagementObject mo in MyDisk.GetInstances())
                 {
                     if (mo.Properties["Model"].Value != null)
                         ide.Add(mo.Properties["Model"].Value.ToString());

@@ -86,8 +86,7 @@ namespace MelmeBex.CommonLibrary.GeneralLibrary.Net
         /// <param name="value"></param>
         public void Append(UInt16 value)
         {
-            byte[] b = new byte[2];
-            b = BitConverter.GetBytes(value) as byte[];
+            byte[] b = BitConverter.GetBytes(value);
             Append(b);
         }
         /// <summary>
@@ -96,8 +95,7 @@ namespace MelmeBex.CommonLibrary.GeneralLibrary.Net
         /// <param name="value"></param>
         public void Append(UInt32 value)
         {
-            byte[] b = new byte[4];
-            b = BitConverter.GetBytes(value) as byte[];
+            byte[] b = BitConverter.GetBytes(value);
             Append(b);
         }
         /// <summary>
@@ -106,8 +104,7 @@ namespace MelmeBex.CommonLibrary.GeneralLibrary.Net
         /// <param name="value"></param>
         public void Append(UInt64 value)
         {
-            byte[] b = new byte[8];
-            b = BitConverter.GetBytes(value) as byte[];
+            byte[] b = BitConverter.GetBytes(value);
             Append(b);
         }
 
@@ -137,12 +134,12 @@ namespace MelmeBex.CommonLibrary.GeneralLibrary.Net
             if (this._length < len)
                 return;
             byte[] temp = new byte[this._length - len];
-            Array.Copy(this._bs, 0L, temp, 0L, startindex);
+            Array.Copy(this._bs, 0, temp, 0, startindex);
             Array.Copy(this._bs, startindex + len, temp, startindex, this._length - len - startindex);
             this._bs = new byte[this._bs.Length];
             Array.Copy(temp, 0, this._bs, 0, temp.Length);
             this._length -= len;
-            if (this._length < this._capacity && this._bs.Length > (long)this._capacity)
+            if (this._length < this._capacity && this._bs.Length > this._capacity)
             {
                 this._ReduceCapacity((uint)this._bs.Length - this._capacity);
             }
@@ -206,8 +203,7 @@ namespace MelmeBex.CommonLibrary.GeneralLibrary.Net
         /// <returns></returns>
         public string GetElements(UInt32 startindex, UInt32 len, Encoding encoding)
         {
-            byte[] b = new byte[len];
-            b = GetElements(startindex, len);
+            byte[] b = GetElements(startindex, len);
             return encoding.GetString(b);
         }
 

@@ -84,7 +84,6 @@ namespace MelmeBex.CommonLibrary.GeneralLibrary.Security
 
             try
             {
-                DESHelper mySelfDes = new DESHelper();
                 keyBytes = Encoding.UTF8.GetBytes(Key.Substring(0, 8));
                 ivBytes = Encoding.UTF8.GetBytes(IV.Substring(0, 8));
                 encryptStringBytes = Encoding.UTF8.GetBytes(encryptString);
@@ -114,7 +113,6 @@ namespace MelmeBex.CommonLibrary.GeneralLibrary.Security
 
             try
             {
-                DESHelper mySelfDes = new DESHelper();
                 keyBytes = Encoding.UTF8.GetBytes(Key.Substring(0, 8));
                 ivBytes = Encoding.UTF8.GetBytes(IV.Substring(0, 8));
                 decryptStringBytes = Convert.FromBase64String(decryptString);

@@ -24,15 +24,14 @@ namespace MelmeBex.CommonLibrary.GeneralLibrary.Security
         /// <returns></returns>
         public static string MD5EncryptStringFor32(string str)
         {
-            string cl = str;
-            string cl2 = "";
+            string result = "";
             MD5 md5 = MD5.Create();
-            byte[] s = md5.ComputeHash(Encoding.UTF8.GetBytes(cl));
+            byte[] s = md5.ComputeHash(Encoding.UTF8.GetBytes(str));
             for (int i = 0; i < s.Length; i++)
             {
-                cl2 = cl2 + s[i].ToString("X2");
+                result = result + s[i].ToString("X2");
             }
-            return cl2;
+            return result;
         }
 
 

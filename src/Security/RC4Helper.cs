@@ -85,7 +85,7 @@ namespace MelmeBex.CommonLibrary.GeneralLibrary.Security
                 //with the next char regardless you encouter 
                 //Invalid chars or not
             }
-            return (string)Encoding.GetEncoding(1252).GetString(data);
+            return Encoding.GetEncoding(1252).GetString(data);
         }
 
         /// <summary>
@@ -99,7 +99,7 @@ namespace MelmeBex.CommonLibrary.GeneralLibrary.Security
             int i;
             byte[] data;
             string ret = "";
-            data = (byte[])Encoding.GetEncoding(1252).GetBytes(bindata);
+            data = Encoding.GetEncoding(1252).GetBytes(bindata);
             for (i = 0; i < data.Length; i++)
             {
                 ret = ret + data[i].ToString("X2");
@@ -194,7 +194,7 @@ namespace MelmeBex.CommonLibrary.GeneralLibrary.Security
         /// <returns></returns>
         public static byte[] Decrypt(string pwd, byte[] data, bool ispwdHex)
         {
-            return (byte[])Encrypt(pwd, data, ispwdHex);
+            return Encrypt(pwd, data, ispwdHex);
         }
 
         /// <summary>
@@ -233,7 +233,7 @@ namespace MelmeBex.CommonLibrary.GeneralLibrary.Security
                         {
                             byte[] bytes = new byte[rsize];
                             Array.Copy(encryptbyte, bytes, rsize);
-                            bytes = (byte[])RC4Helper.Encrypt(pwd, bytes, false);
+                            bytes = RC4Helper.Encrypt(pwd, bytes, false);
                             if (bytes != null)
                                 _source.Write(bytes, 0, bytes.Length);
                             procesnumber++;

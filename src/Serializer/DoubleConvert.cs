@@ -45,11 +45,11 @@ namespace MelmeBex.CommonLibrary.GeneralLibrary.Serializer
                     {
                         //这里开始做判断
                         if (val1.Length <= 0)
-                            return (object)0.0;
-                        else return (object)double.Parse(val1, CultureInfo.InvariantCulture);
+                            return 0.0;
+                        else return double.Parse(val1, CultureInfo.InvariantCulture);
                     }
                     else
-                        return (object)0.0;
+                        return 0.0;
                 }
 
             }
@@ -58,7 +58,7 @@ namespace MelmeBex.CommonLibrary.GeneralLibrary.Serializer
                 Console.WriteLine(exc.Message);
                 throw new Exception(string.Format("Unexpected token {0} when parsing enum{1}", reader.Value, objectType));
             }
-            return (object)0.0;
+            return 0.0;
         }
 
         /// <summary>
